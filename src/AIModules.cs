@@ -1,0 +1,11 @@
+using Volo.Abp.Modularity;
+
+namespace Zalvotia.Ics.AI;
+
+public class AIDomainModule : AbpModule
+{
+}
+
+public class AIApplicationContractsModule : AbpModule
+{
+}
