@@ -12,8 +12,8 @@ public class AIExampleModule : AbpModule
 {
     public override void ConfigureServices(ServiceConfigurationContext context)
     {
-        var connectionString = context.Services.GetConfiguration().GetConnectionString("Default");
-        context.Services.AddDbContext<AIDbContext>(options => options.UseSqlite(connectionString));
+        context.Services.AddDbContext<AIDbContext>(options =>
+            options.UseSqlite(context.Services.GetConfiguration().GetConnectionString("Default")));
     }
 
     public override void OnApplicationInitialization(ApplicationInitializationContext context)

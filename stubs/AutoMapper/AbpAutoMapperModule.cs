@@ -31,8 +31,7 @@ public class AbpAutoMapperModule : AbpModule
 {
     public override void OnApplicationInitialization(ApplicationInitializationContext context)
     {
-        var options = context.ServiceProvider.GetRequiredService<IOptions<AbpAutoMapperOptions>>().Value;
-        foreach (var map in options.Maps.Where(map => map.Value))
+        foreach (var map in context.ServiceProvider.GetRequiredService<IOptions<AbpAutoMapperOptions>>().Value.Maps.Where(map => map.Value))
         {
             new MapperConfiguration(configuration => configuration.AddMaps(map.Key)).AssertConfigurationIsValid();
         }
