@@ -1,4 +1,4 @@
-// Stands in for the host and its sign-in: starts the module, signs in the configured user and makes one call.
+// Stands in for the host and its sign-in: signs in the configured user and makes one call.
 using System;
 using System.Linq;
 using System.Reflection;

@@ -30,6 +30,8 @@ public class AITests
     private static readonly DateTime Today = DateTime.Today;
     private IAbpApplicationWithInternalServiceProvider _application;
 
+    public AITests() => SignIn("AI.AiVideoRecord");
+
     private async Task StartAsync<TModule>() where TModule : AbpModule
     {
         _application = await AbpApplicationFactory.CreateAsync<TModule>(options =>
@@ -115,7 +117,6 @@ public class AITests
     public async Task Records_Filtered()
     {
         var (camera, records) = await SeedAsync();
-        SignIn("AI.AiVideoRecord");
         var found = new List<string>();
         foreach (var filter in new AiVideoRecordPagedAndSortedResultRequestDto[]
         {
@@ -143,16 +144,14 @@ public class AITests
     public async Task CountReports()
     {
         var (camera, _) = await SeedAsync();
-        var service = Records;
-        Assert.Equal([("fire", 2), ("smoke", 1)], (await service.GetCountReportAsync()).Select(x => (x.Aid, x.Count)).Order());
-        Assert.Equal([("fire", 1), ("smoke", 1)], (await service.GetCameraCountReportAsync(camera.Id)).Select(x => (x.Aid, x.Count)).Order());
+        Assert.Equal([("fire", 2), ("smoke", 1)], (await Records.GetCountReportAsync()).Select(x => (x.Aid, x.Count)).Order());
+        Assert.Equal([("fire", 1), ("smoke", 1)], (await Records.GetCameraCountReportAsync(camera.Id)).Select(x => (x.Aid, x.Count)).Order());
     }
 
     [Fact]
     public async Task Close_AndReopen()
     {
         var (_, records) = await SeedAsync();
-        SignIn();
         var input = new CloseAiRecordDto { Id = records[0].Id, IsClosed = true, CloseTime = Today, CloserName = "Ann" };
         var record = await Records.CloseAsync(input);
         Assert.Equal((true, Today, UserId, "Ann"), (record.IsClosed, record.CloseTime, record.CloserId, record.CloserName));
@@ -180,7 +179,6 @@ public class AITests
     public async Task MessageNumber_CountsRegisteredServers()
     {
         await SeedAsync();
-        SignIn("AI.AiVideoRecord");
         var info = (await Get<MessageNumberAppService>().GetListAsync()).Single();
         Assert.Equal(("AI", "AI", 2), (info.Key, info.Name, info.Count));
         SignIn();
@@ -188,11 +186,16 @@ public class AITests
     }
 
     [Fact]
-    public async Task UnknownIds_AndUngrantedAllLists_AreRefused()
+    public async Task UnknownIds_AndUngrantedCalls_AreRefused()
     {
         await StartAsync<AIExampleModule>();
         SignIn("AI.AiServer");
         await Assert.ThrowsAsync<EntityNotFoundException>(() => Get<AiServerAppService>().GetAsync(Guid.NewGuid()));
-        await Assert.ThrowsAsync<AbpAuthorizationException>(() => Get<AiTypeAppService>().GetAllListAsync());
+        foreach (var call in new Func<Task>[] { Get<AiTypeAppService>().GetAllListAsync, Records.GetCurrentAsync, Records.GetCountReportAsync,
+            () => Records.CloseAsync(new()), () => Records.GetCountAsync(new()), () => Records.GetCameraLastAsync(default),
+            () => Records.GetCameraCountReportAsync(default) })
+        {
+            await Assert.ThrowsAsync<AbpAuthorizationException>(call);
+        }
     }
 }

@@ -89,6 +89,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
     }
     public virtual async Task<AiVideoRecordDto> GetCurrentAsync()
     {
+        await CheckPolicyAsync(GetPolicyName);
         var dto=await _recordCache.GetAsync(CurrentTenant.Id);
         if (dto==null)
         {
@@ -106,6 +107,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
     }
     public virtual async Task<List<AiVideoRecordCountReportDto>> GetCountReportAsync()
     {
+        await CheckGetListPolicyAsync();
         var queryable = await CreateFilteredQueryAsync();
         var groupQuery = queryable.GroupBy(x => x.Aid).Select(g => new AiVideoRecordCountReportDto
         {
@@ -117,6 +119,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
     }
     public virtual async Task<AiVideoRecordDto> CloseAsync(CloseAiRecordDto input)
     {
+        await CheckPolicyAsync(GetPolicyName);
         var record=await _repository.GetAsync(input.Id);
         record.IsClosed = input.IsClosed;
         record.CloseTime = input.IsClosed ? input.CloseTime : DateTime.MinValue;
@@ -131,6 +134,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
 
     public virtual async Task<AiVideoRecordCountDto> GetCountAsync(AiVideoRecordCountRequestDto input)
     {
+        await CheckGetListPolicyAsync();
         var camera = await _cameraRepository.GetAsync(input.CameraId);
         var client=await _clientRepository.GetAsync(camera.ServerId);
         var queryable = await _repository.GetQueryableAsync();
@@ -146,6 +150,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
 
     public virtual async Task<AiVideoRecordDto> GetCameraLastAsync(Guid cameraId)
     {
+        await CheckPolicyAsync(GetPolicyName);
         var dto = await _recordCache.GetAsync(cameraId);
         if (dto == null)
         {
@@ -165,6 +170,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
     }
     public virtual async Task<List<AiVideoRecordCountReportDto>> GetCameraCountReportAsync(Guid cameraId)
     {
+        await CheckGetListPolicyAsync();
         var queryable = await CreateFilteredQueryAsync();
         var query = queryable.Where(@_ => @_.CameraId == cameraId);
         var groupQuery = query.GroupBy(x => x.Aid).Select(g => new AiVideoRecordCountReportDto
