@@ -48,8 +48,8 @@ namespace Zalvotia.Ics.AI.Cameras
             // explicitly. Without this call any caller could list all types.
             await CheckGetListPolicyAsync();
             // Loads every type with no paging or sorting, so the result grows with the table.
-            List<AiType> aiCameras = await _repository.GetListAsync();
-            return await MapToGetListOutputDtosAsync(aiCameras);
+            List<AiType> aiTypes = await _repository.GetListAsync();
+            return await MapToGetListOutputDtosAsync(aiTypes);
         }
     }
 }

@@ -155,7 +155,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
         if (dto == null)
         {
             var queryable = await _repository.GetQueryableAsync();
-            var query = queryable.Where(@_ => @_.CameraId == cameraId);
+            var query = queryable.Where(x => x.CameraId == cameraId);
             query = query.OrderByDescending(x => x.ClientTime);
             var record = await _repository.AsyncExecuter.FirstOrDefaultAsync(query);
             if (record != null)
@@ -172,7 +172,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
     {
         await CheckGetListPolicyAsync();
         var queryable = await CreateFilteredQueryAsync();
-        var query = queryable.Where(@_ => @_.CameraId == cameraId);
+        var query = queryable.Where(x => x.CameraId == cameraId);
         var groupQuery = query.GroupBy(x => x.Aid).Select(g => new AiVideoRecordCountReportDto
         {
             Aid = g.Key,
