@@ -36,6 +36,6 @@ public class AIApplicationAutoMapperProfile : Profile
         CreateMap<AiVideoRecord, AiVideoRecordEto>()
             .ForMember(x => x.TenantId, options => options.Ignore())
             .ForMember(x => x.ClientName, options => options.Ignore())
-            .ForMember(x => x.TypeName, options => options.Ignore());;
+            .ForMember(x => x.TypeName, options => options.Ignore());
     }
 }

@@ -114,8 +114,7 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
             Aid = g.Key,
             Count = g.Count(),
         });
-        var result = await _repository.AsyncExecuter.ToListAsync(groupQuery);
-        return result;
+        return await _repository.AsyncExecuter.ToListAsync(groupQuery);
     }
     public virtual async Task<AiVideoRecordDto> CloseAsync(CloseAiRecordDto input)
     {
@@ -178,7 +177,6 @@ public class AiVideoRecordAppService : ReadOnlyAppService<AiVideoRecord, AiVideo
             Aid = g.Key,
             Count = g.Count(),
         });
-        var result = await _repository.AsyncExecuter.ToListAsync(groupQuery);
-        return result;
+        return await _repository.AsyncExecuter.ToListAsync(groupQuery);
     }
 }
